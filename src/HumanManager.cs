@@ -30,6 +30,7 @@ public class HumanManager : MonoBehaviour
         p_myCanvas = GameObject.FindGameObjectWithTag("Canvas");
         p_myEarth = GameObject.FindGameObjectWithTag("Earth");
         p_myNumberOfHumans = 0;
+        started = false;
         p_myMax = p_myNumberOfHumansMax;
         p_myMaterial = GameObject.FindGameObjectWithTag("Earth").transform.GetChild(0).GetComponent<Renderer>().material;
     }
