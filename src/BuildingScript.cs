@@ -117,6 +117,7 @@ public class BuildingScript : MonoBehaviour
         // pair goes away. Equal times remove neither.
         if (collision.gameObject.tag == "Building" && collision.gameObject.GetComponent<BuildingScript>().getSpawnTime() < getSpawnTime())
         {
+            getModel();
             PoolManager.Death(gameObject);
         }
 
