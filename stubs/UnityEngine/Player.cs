@@ -279,8 +279,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
+        internal static float realtimeSinceStartup { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void Advance(float seconds)
         {
