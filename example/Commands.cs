@@ -106,6 +106,7 @@ public static class Commands
         {
             return "no button " + name + " on the panel that shows";
         }
+        // As the engine does, a script's error is logged and the game goes on.
         try
         {
             buttons[name](button);
@@ -114,6 +115,7 @@ public static class Commands
         {
             Debug.Log(e);
         }
+        // The click's frame, and the next, where a scene that it loaded starts.
         Run(2);
         return null;
     }

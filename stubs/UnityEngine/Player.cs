@@ -56,6 +56,7 @@ namespace UnityEngine
                     Send(behaviour, "Start");
                 }
             }
+            // No physics step while time is frozen.
             if (Time.deltaTime > 0)
             {
                 Physics.Step();
@@ -95,6 +96,7 @@ namespace UnityEngine
             {
                 method?.Invoke(behaviour, args);
             }
+            // The engine logs a script's error and goes on.
             catch (TargetInvocationException e)
             {
                 Debug.Log(e.InnerException);
