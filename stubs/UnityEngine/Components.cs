@@ -49,7 +49,14 @@ namespace UnityEngine
             }
         }
 
-        public bool isVisible => gameObject.activeInHierarchy && Camera.main != null && Camera.main.Sees(transform.position);
+        public bool isVisible
+        {
+            get
+            {
+                Camera camera = Camera.main;
+                return gameObject.activeInHierarchy && camera != null && camera.Sees(transform.position);
+            }
+        }
     }
 
     public class Material : Object

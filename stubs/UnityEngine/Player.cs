@@ -75,6 +75,7 @@ namespace UnityEngine
                 Remove(obj);
             }
             doomed.Clear();
+            behaviours.RemoveAll(b => b.destroyed);
             StopCoroutines();
             if (sceneToLoad >= 0)
             {
@@ -216,7 +217,6 @@ namespace UnityEngine
                 objects.Remove(gameObject);
             }
             obj.destroyed = true;
-            behaviours.RemoveAll(b => b.destroyed);
         }
 
         internal static T[] Active<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
