@@ -43,9 +43,10 @@ static class Game
     {
         foreach (GameObject obj in Under(Scenes.prefabs).Concat(Under(Scenes.pool)))
         {
-            if (obj.GetComponent<T>() != null)
+            T script = obj.GetComponent<T>();
+            if (script != null)
             {
-                Scenes.Set(obj.GetComponent<T>(), values);
+                Scenes.Set(script, values);
             }
         }
     }
