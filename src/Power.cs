@@ -16,7 +16,7 @@ public abstract class Power : MonoBehaviour
 
     private float p_myTimer;
     private bool p_myIsActive;
-    private bool p_myIsLoaded;
+    private bool p_myIsLoaded = true;
 
 
 
