@@ -13,7 +13,6 @@ public class HumanManager : MonoBehaviour
     static private int p_myNumberOfHumans;
     static private int p_myMax;
     static private bool p_myInfinity;
-    static bool started;
 
     public static void setInfinity(bool value)
     {
@@ -30,7 +29,6 @@ public class HumanManager : MonoBehaviour
         p_myCanvas = GameObject.FindGameObjectWithTag("Canvas");
         p_myEarth = GameObject.FindGameObjectWithTag("Earth");
         p_myNumberOfHumans = 0;
-        started = false;
         p_myMax = p_myNumberOfHumansMax;
         p_myMaterial = GameObject.FindGameObjectWithTag("Earth").transform.GetChild(0).GetComponent<Renderer>().material;
     }
@@ -51,16 +49,6 @@ public class HumanManager : MonoBehaviour
         // The count comes from the HumanScripts under the earth, not from the add and remove
         // calls.
         p_myNumberOfHumans = p_myEarth.GetComponentsInChildren<HumanScript>().Length;
-        if(p_myNumberOfHumans > 1)
-        {
-            started = true;
-        }
-        // Once more than one human has existed, a count of 1 means only the human currently dying
-        // is left, so it is shown as 0.
-        if(p_myNumberOfHumans == 1 && started)
-        {
-            p_myNumberOfHumans = 0;
-        }
         // On the first call the text is only looked up, not set.
         if(p_myText == null)
         {

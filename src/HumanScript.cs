@@ -186,10 +186,9 @@ public class HumanScript : MonoBehaviour {
             scream.Play();
         }
 
-        // The count is taken while this human is still a child of the earth. Ratio makes up for
-        // this by treating a count of 1 as 0 once the game has started.
-        HumanManager.removeHuman();
+        // The count is taken once this human has left the earth for the pool.
         PoolManager.Death(gameObject);
+        HumanManager.removeHuman();
     }
     void OnCollisionEnter(Collision collision)
     { 

@@ -118,12 +118,12 @@ public class PoolManager : MonoBehaviour
         {
             if (myObjList.getTag() == obj.tag)
             {
+                obj.transform.parent = p_myPool.transform;
                 if(obj.tag == "Human")
                 {
                     // Only Humans adjust the HumanManager count.
                     HumanManager.removeHuman();
                 }
-                obj.transform.parent = p_myPool.transform;
                 myObjList.getList().Add(obj);
                 obj.transform.position = p_myPool.transform.position;
                 obj.SetActive(false);
