@@ -49,12 +49,12 @@ public class HumanManager : MonoBehaviour
         // The count comes from the HumanScripts under the earth, not from the add and remove
         // calls.
         p_myNumberOfHumans = p_myEarth.GetComponentsInChildren<HumanScript>().Length;
-        // On the first call the text is only looked up, not set.
+        // The text is looked up on the first call.
         if(p_myText == null)
         {
             p_myText = GameObject.FindGameObjectWithTag("Population").GetComponent<Text>();
         }
-        else if (p_myNumberOfHumans < 2)
+        if (p_myNumberOfHumans < 2)
         {
             p_myText.text = "Population : " + p_myNumberOfHumans + " human";
         }
