@@ -2,61 +2,132 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Inspector entry pairing a prefab with the number of copies to pool.
+/// Keeps one list of inactive objects per prefab tag, filled in Awake, so later calls find the
+/// lists ready; static, so only one live instance is expected.
 /// </summary>
-[System.Serializable]
-public class Pool
+public class PoolManager : MonoBehaviour
 {
+    //Variables
+
     [SerializeField]
-    private GameObject p_myPrefab;
-    [SerializeField]
-    private int p_myNumber;
+    private List<Pool> listPool;
+    static private List<Pool> p_myListPool;
 
-    public GameObject getPrefab()
+    static private GameObject p_myPool;
+    static private List<ListPool> p_myObjPool;
+
+    static private GameObject p_myEarth;
+
+    //Fonctions
+
+    void Awake()
     {
-        return p_myPrefab;
+        p_myEarth = GameObject.FindGameObjectWithTag("Earth");
+        p_myListPool = this.listPool;
+
+        p_myObjPool = new List<ListPool>();
+        p_myPool = GameObject.FindGameObjectWithTag("Pool");
+
+        // Each pool entry is keyed by its prefab's tag, so two entries with the same tag share
+        // lookups and only the first list is ever used.
+        foreach (Pool myObj in p_myListPool)
+        {
+            List<GameObject> newList = new List<GameObject>();
+            for (int i = 0; i < myObj.getNumber(); i++)
+            {
+                GameObject newObj = Instantiate(myObj.getPrefab(), p_myPool.transform.position, Quaternion.identity);
+                newList.Add(newObj);
+                // Parenting under the Pool object keeps idle objects gathered at one place in the
+                // hierarchy.
+                newObj.transform.parent = p_myPool.transform;
+                newObj.SetActive(false);
+            }
+
+            ListPool newListPool = new ListPool(myObj.getPrefab().tag, newList);
+            p_myObjPool.Add(newListPool);
+        }
     }
 
-    public int getNumber()
+    /// <summary>
+    /// Takes the first inactive object with this tag; when that list is empty it creates a fresh
+    /// copy instead, which joins the pool only after Death. Returns null when no pool has this tag.
+    /// </summary>
+    static public GameObject Instantiation(string tag, Vector3 position, Quaternion rotation)
     {
-        return p_myNumber;
+        foreach (ListPool myObjList in p_myObjPool)
+        {
+            if (myObjList.getTag() == tag)
+            {
+                List<GameObject> list = myObjList.getList();
+
+                if (list.Count != 0)
+                {
+                    GameObject temp = list[0];
+                    temp.transform.position = position;
+                    temp.transform.rotation = rotation;
+                    temp.SetActive(true);
+
+                    // Anything not tagged Human is expected to carry a BuildingScript.
+                    if (temp.tag == "Human")
+                    {
+                        temp.GetComponent<HumanScript>().Initialize(p_myEarth);
+                    }
+                    else
+                    {
+                        temp.GetComponent<BuildingScript>().Initialize(p_myEarth);
+                    }
+
+                    // Removed after setup, so the object is out of the free list before the caller
+                    // gets it.
+                    list.RemoveAt(0);
+                    return temp;
+                }
+                else
+                {
+                    foreach (Pool myObj in p_myListPool)
+                    {
+                        if (myObj.getPrefab().tag == tag)
+                        {
+                            Debug.Log(tag);
+                            GameObject newObj = GameObject.Instantiate(myObj.getPrefab(), position, rotation);
+                            if (newObj.tag == "Human")
+                            {
+                                newObj.GetComponent<HumanScript>().Initialize(p_myEarth);
+                            }
+                            else
+                            {
+                                newObj.GetComponent<BuildingScript>().Initialize(p_myEarth);
+                            }
+                            return newObj;
+                        }
+                    }                  
+                }
+            }
+        }
+
+        return null;
     }
-}
 
-/// <summary>
-/// Pooled objects grouped by tag. The list passed to the three-argument constructor is kept as
-/// given, not copied.
-/// </summary>
-public class ListPool
-{
-    private string p_myTag;
-    private List<GameObject> p_myList;
-
-    public ListPool()
+    /// <summary>
+    /// Returns an object to the free list of its tag; an object whose tag has no list stays active
+    /// and untouched.
+    /// </summary>
+    static public void Death(GameObject obj)
     {
-        p_myTag = string.Empty;
-        p_myList = new List<GameObject>();
-    }
-
-    public ListPool(string tag)
-    {
-        p_myTag = tag;
-        p_myList = new List<GameObject>();
-    }
-
-    public ListPool(string tag, List<GameObject> list)
-    {
-        p_myTag = tag;
-        p_myList = list;
-    }
-
-    public string getTag()
-    {
-        return p_myTag;
-    }
-
-    public List<GameObject> getList()
-    {
-        return p_myList;
+        foreach (ListPool myObjList in p_myObjPool)
+        {
+            if (myObjList.getTag() == obj.tag)
+            {
+                obj.transform.parent = p_myPool.transform;
+                if(obj.tag == "Human")
+                {
+                    // Only Humans adjust the HumanManager count.
+                    HumanManager.removeHuman();
+                }
+                myObjList.getList().Add(obj);
+                obj.transform.position = p_myPool.transform.position;
+                obj.SetActive(false);
+            }
+        }
     }
 }
