@@ -178,7 +178,7 @@ public class BuildingScript : MonoBehaviour
     private void ScientistSpawn()
     {
 
-        GameObject toxiClouds = Instantiate(p_myGaz, transform.position, Quaternion.identity) as GameObject;
+        GameObject toxiClouds = Instantiate(p_myGaz, transform.position, Quaternion.identity);
         toxiClouds.transform.parent = p_myEarth.transform;
         toxiClouds.transform.LookAt(p_myEarth.transform.position);
 
@@ -190,7 +190,7 @@ public class BuildingScript : MonoBehaviour
         // building spawns one.
         if (GameObject.FindGameObjectWithTag("Cthulhu") == null || HumanManager.getInfinity())
         {
-            GameObject cthulhu = Instantiate(p_myCthulhu, transform.position, Quaternion.identity) as GameObject;
+            GameObject cthulhu = Instantiate(p_myCthulhu, transform.position, Quaternion.identity);
             cthulhu.transform.parent = p_myEarth.transform;
             cthulhu.transform.LookAt(p_myEarth.transform.position);
         }
@@ -200,7 +200,7 @@ public class BuildingScript : MonoBehaviour
     private void UFOSpawn()
     {
 
-        GameObject UFO = Instantiate(p_myUFO, transform.position, Quaternion.identity) as GameObject;
+        GameObject UFO = Instantiate(p_myUFO, transform.position, Quaternion.identity);
         // The UFO is placed 20 units from the earth's centre along this building's forward axis,
         // not at the building itself.
         UFO.transform.position = p_myEarth.transform.position + transform.forward * 20;

@@ -63,7 +63,7 @@ public class HumanManager : MonoBehaviour
             p_myText.text = "Population : " + p_myNumberOfHumans + " humans";
         }
         // The earth darkens from white to black as the population nears the maximum.
-        float gradient = (float)p_myNumberOfHumans / (float)p_myMax;
+        float gradient = (float)p_myNumberOfHumans / p_myMax;
 
         p_myMaterial.color = Color.Lerp(Color.white, Color.black, gradient);
 
