@@ -167,9 +167,9 @@ public class HumanScript : MonoBehaviour {
 
     public void Death()
     {
-        GameObject test = GameObject.FindGameObjectWithTag("Sound").transform.GetChild(12).gameObject;
-        int rand = RandomManager.getIntRandom(0, test.transform.childCount);
-        AudioSource scream = test.transform.GetChild(rand).GetComponent<AudioSource>();
+        GameObject screams = GameObject.FindGameObjectWithTag("Sound").transform.GetChild(12).gameObject;
+        int rand = RandomManager.getIntRandom(0, screams.transform.childCount);
+        AudioSource scream = screams.transform.GetChild(rand).GetComponent<AudioSource>();
         
         // Up to 10 extra random picks are tried to find a scream that isn't already playing; if
         // none is found, no scream is played.
@@ -177,8 +177,8 @@ public class HumanScript : MonoBehaviour {
         while (scream.isPlaying && i < 10)
         {
             i++;
-            rand = RandomManager.getIntRandom(0, test.transform.childCount);
-            scream = test.transform.GetChild(rand).GetComponent<AudioSource>();
+            rand = RandomManager.getIntRandom(0, screams.transform.childCount);
+            scream = screams.transform.GetChild(rand).GetComponent<AudioSource>();
         }
 
         if (!scream.isPlaying)
