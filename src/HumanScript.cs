@@ -186,9 +186,8 @@ public class HumanScript : MonoBehaviour {
             scream.Play();
         }
 
-        // The count is taken once this human has left the earth for the pool.
+        // PoolManager.Death takes the count once this human has left the earth for the pool.
         PoolManager.Death(gameObject);
-        HumanManager.removeHuman();
     }
     void OnCollisionEnter(Collision collision)
     { 
